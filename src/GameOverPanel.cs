@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Libra.Runtime.MVC;
 using System.Collections;
 using DG.Tweening;
-using Libra.Common;
 
 /// <summary>
 /// Result panel shown when a picture is finished; onTapSave must be assigned before the save button

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Libra.Util;
-using Libra.Util.ParserUtil;
 
 /// <summary>
 /// Tutorial step panel; pressing the next-step button just closes it.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Libra;
 using UnityEngine;
 using UnityEngine.UI;
 

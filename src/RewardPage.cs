@@ -1,5 +1,4 @@
 using commonproto;
-using Libra.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using commonproto;
-using Libra.Game;
 using Libra.Util;
-using Libra.Net;
 using LibraEx.UnityComponents;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Libra.Game;
 using LibraEx.UnityComponents;
 using BattleClientProto;
 using System.Collections.Generic;

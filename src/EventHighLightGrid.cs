@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventHighLightGrid
+{
+	public List<Vector2> posList;
+}

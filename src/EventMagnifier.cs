@@ -1,0 +1,4 @@
+public class EventMagnifier
+{
+	public GridInfoPos gridInfoPos;
+}

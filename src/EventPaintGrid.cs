@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EventPaintGrid
+{
+	public GridInfoPos gridInfoPos;
+	public Color brushColor;
+}

@@ -1,0 +1,5 @@
+public class EventPainterDraged
+{
+	public float dragedX;
+	public float dragedY;
+}

@@ -1,0 +1,4 @@
+public class EventSelectBrush
+{
+	public int brushID;
+}

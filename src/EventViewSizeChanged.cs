@@ -1,0 +1,4 @@
+public class EventViewSizeChanged
+{
+	public float sizeChangedValue;
+}
