@@ -103,9 +103,15 @@ public static class TestGame
 		}
 	}
 
+	/// <summary>
+	/// The object at the path from an active root, active or not.
+	/// </summary>
 	public static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		int slash = path.IndexOf('/');
+		GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
+		Transform t = root == null || slash < 0 ? root?.transform : root.transform.Find(path.Substring(slash + 1).TrimEnd('/'));
+		GameObject go = t == null ? null : t.gameObject;
 		if (go == null)
 			throw new InvalidOperationException("not found: " + path);
 		return go;

@@ -27,18 +27,17 @@ namespace LibraEx.UnityComponents
         public void OnEndDrag(PointerEventData eventData) { onEndDrag?.Invoke(gameObject, eventData); }
     }
 
-    // Drags its object sideways within [minX, maxX] while enabled and canDrag.
+    // Drags its object sideways within [minX, maxX] while enabled.
     public class HorizontalDragScript : MonoBehaviour, IDragHandler
     {
         public float minX = -1000f;
         public float maxX = 1000f;
-        public bool canDrag = true;
 
         public float posX => transform.localPosition.x;
 
         public void OnDrag(PointerEventData eventData)
         {
-            if (!enabled || !canDrag)
+            if (!enabled)
                 return;
             Vector3 p = transform.localPosition;
             p.x = Mathf.Clamp(p.x + eventData.delta.x, minX, maxX);

@@ -39,16 +39,19 @@ public static class Player
 				Frames(int.Parse(a[1]));
 				break;
 			case "wait":
-				Wait(a[1], a.Length > 2 && a[2] == "gone");
+				bool gone = a[a.Length - 1] == "gone";
+				Wait(PathArg(a, gone ? 1 : 0), gone);
 				break;
 			case "click":
-				GameObject target = Find(a[1]);
+				GameObject target = Find(PathArg(a, 0));
 				if (target != null)
 					ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 				Frames(1);
 				break;
 			case "drag":
-				Drag(a[1], F(a[2]), a.Length > 3 ? F(a[3]) : 0);
+				// The numbers at the end: DX, or DX DY.
+				int numbers = float.TryParse(a[a.Length - 2], out _) ? 2 : 1;
+				Drag(PathArg(a, numbers), F(a[a.Length - numbers]), numbers == 2 ? F(a[a.Length - 1]) : 0);
 				break;
 			case "down":
 			case "move":
@@ -65,12 +68,12 @@ public static class Player
 				Pinch(new Vector2(F(a[1]), F(a[2])), F(a[3]), int.Parse(a[4]));
 				break;
 			case "print":
-				GameObject root = Find(a[1]);
+				GameObject root = Find(PathArg(a, 0));
 				if (root != null)
 					Print(root.transform, 0);
 				break;
 			case "png":
-				Png(a[1], a[2]);
+				Png(PathArg(a, 1), a[a.Length - 1]);
 				break;
 			case "call":
 				Call(a[1]);
@@ -83,6 +86,12 @@ public static class Player
 				break;
 		}
 		return true;
+	}
+
+	// A path may hold spaces ("Scroll View"): the words between the command and its last arguments.
+	static string PathArg(string[] a, int trailing)
+	{
+		return string.Join(" ", a, 1, a.Length - 1 - trailing);
 	}
 
 	static float F(string s)
