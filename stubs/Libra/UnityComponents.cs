@@ -45,7 +45,7 @@ namespace LibraEx.UnityComponents
         }
     }
 
-    // Clones its template as new children.
+    // Clones its template as new children, named NAME_0, NAME_1...
     public class LayoutGroupUGUI : MonoBehaviour
     {
         public GameObject template;
@@ -56,7 +56,9 @@ namespace LibraEx.UnityComponents
             GameObject go = Instantiate(template);
             go.transform.SetParent(transform, false);
             go.SetActive(true);
-            (m_Objects ??= new List<GameObject>()).Add(go);
+            m_Objects ??= new List<GameObject>();
+            go.name = template.name + "_" + m_Objects.Count;
+            m_Objects.Add(go);
             return go;
         }
 
