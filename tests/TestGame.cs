@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using GameServerStub;
+using Libra.Runtime.MVC;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -33,6 +34,9 @@ public static class TestGame
 		SingletonBase<MoleModel>.ResetIns();
 		SingletonBase<PixelTutorialManager>.ResetIns();
 		ClearStatic(typeof(PixelRoot), "s_Instance");
+		// Listeners of modules that a test left open.
+		object listeners = typeof(ModuleManager).GetField("s_Listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		((IDictionary)listeners.GetType().GetField("m_Dic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(listeners)).Clear();
 		ClearStatic(typeof(PixelUtil), "k_CurrPicProfileDic");
 		ClearStatic(typeof(PixelUtil), "k_CurrPicDataDic");
 		if (Directory.Exists(DataPath))
