@@ -35,8 +35,7 @@ public static class TestGame
 		SingletonBase<PixelTutorialManager>.ResetIns();
 		ClearStatic(typeof(PixelRoot), "s_Instance");
 		// Listeners of modules that a test left open.
-		object listeners = typeof(ModuleManager).GetField("s_Listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		((IDictionary)listeners.GetType().GetField("m_Dic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(listeners)).Clear();
+		ClearStatic(typeof(ModuleManager), "s_Listeners");
 		ClearStatic(typeof(PixelUtil), "k_CurrPicProfileDic");
 		ClearStatic(typeof(PixelUtil), "k_CurrPicDataDic");
 		if (Directory.Exists(DataPath))

@@ -56,7 +56,7 @@ namespace Libra.Runtime.ECS
         private readonly List<LIBSystem> m_Systems = new List<LIBSystem>();
         private readonly List<LIBEntity> m_Entities = new List<LIBEntity>();
         private readonly List<LIBComponent> m_Components = new List<LIBComponent>();
-        private readonly Dictionary<string, List<Action<object>>> m_Listeners = new Dictionary<string, List<Action<object>>>();
+        private readonly EventListeners<object> m_Listeners = new EventListeners<object>();
 
         public void Init(short entityCapacity, short componentCapacity, params LIBSystem[] systems)
         {
@@ -85,27 +85,9 @@ namespace Libra.Runtime.ECS
             return c;
         }
 
-        public void RegisterEventListener(string name, Action<object> l)
-        {
-            if (!m_Listeners.TryGetValue(name, out var list))
-                m_Listeners[name] = list = new List<Action<object>>();
-            list.Add(l);
-        }
-
-        public void CancelEventListener(string name, Action<object> l)
-        {
-            if (m_Listeners.TryGetValue(name, out var list))
-                list.Remove(l);
-        }
-
-        internal void Broadcast(string name, object obj)
-        {
-            if (m_Listeners.TryGetValue(name, out var list))
-            {
-                foreach (Action<object> l in list.ToArray())
-                    l(obj);
-            }
-        }
+        public void RegisterEventListener(string name, Action<object> l) => m_Listeners.Add(name, l);
+        public void CancelEventListener(string name, Action<object> l) => m_Listeners.Remove(name, l);
+        internal void Broadcast(string name, object obj) => m_Listeners.Invoke(name, obj);
 
         public void UpdateSystems(float deltaTime)
         {

@@ -12,37 +12,40 @@ public class BaseEvent
     public object EventObj;
 }
 
-internal class EventListeners
+// Listeners by event name, called in the order they were added.
+internal class EventListeners<T>
 {
-    private readonly Dictionary<string, List<Action<BaseEvent>>> m_Dic = new Dictionary<string, List<Action<BaseEvent>>>();
+    private readonly Dictionary<string, List<Action<T>>> m_Dic = new Dictionary<string, List<Action<T>>>();
 
-    public void Add(string type, Action<BaseEvent> l)
+    public void Add(string type, Action<T> l)
     {
         if (!m_Dic.TryGetValue(type, out var list))
-            m_Dic[type] = list = new List<Action<BaseEvent>>();
+            m_Dic[type] = list = new List<Action<T>>();
         list.Add(l);
     }
 
-    public void Remove(string type, Action<BaseEvent> l)
+    public void Remove(string type, Action<T> l)
     {
         if (m_Dic.TryGetValue(type, out var list))
             list.Remove(l);
     }
 
-    public void Dispatch(string type, object obj)
+    public void Invoke(string type, T arg)
     {
-        if (!m_Dic.TryGetValue(type, out var list) || list.Count == 0)
-            return;
-        var evt = new BaseEvent { EventType = type, EventObj = obj };
-        foreach (var l in list.ToArray())
-            l(evt);
+        if (m_Dic.TryGetValue(type, out var list))
+        {
+            foreach (var l in list.ToArray())
+                l(arg);
+        }
     }
+
+    public void Clear() => m_Dic.Clear();
 }
 
 public class SingletonBase<T> where T : class, new()
 {
     private static T s_Ins;
-    private readonly EventListeners m_Listeners = new EventListeners();
+    private readonly EventListeners<BaseEvent> m_Listeners = new EventListeners<BaseEvent>();
 
     public static T Ins
     {
@@ -58,7 +61,7 @@ public class SingletonBase<T> where T : class, new()
 
     public void AddEventListener(string type, Action<BaseEvent> l) => m_Listeners.Add(type, l);
     public void RemoveEventListener(string type, Action<BaseEvent> l) => m_Listeners.Remove(type, l);
-    public void DispatchEvent(string type, object obj = null) => m_Listeners.Dispatch(type, obj);
+    public void DispatchEvent(string type, object obj = null) => m_Listeners.Invoke(type, new BaseEvent { EventType = type, EventObj = obj });
 }
 
 public static class TransUtils

@@ -49,7 +49,7 @@ namespace Libra.Runtime.MVC
 
         private static readonly Dictionary<string, KeyValuePair<string, Type>> s_Registry = new Dictionary<string, KeyValuePair<string, Type>>();
         private static readonly Dictionary<string, LIBModule> s_Modules = new Dictionary<string, LIBModule>();
-        private static readonly EventListeners s_Listeners = new EventListeners();
+        private static readonly EventListeners<BaseEvent> s_Listeners = new EventListeners<BaseEvent>();
 
         public static void Register(string type, string viewPath, Type moduleClass)
         {
@@ -84,7 +84,7 @@ namespace Libra.Runtime.MVC
             m.gameObject.SetActive(true);
             m.IsHide = false;
             m.OnShow();
-            s_Listeners.Dispatch("show", type);
+            s_Listeners.Invoke("show", new BaseEvent { EventType = "show", EventObj = type });
         }
 
         public static void Hide(string type)
@@ -95,7 +95,7 @@ namespace Libra.Runtime.MVC
             m.IsHide = true;
             m.OnHide();
             m.gameObject.SetActive(false);
-            s_Listeners.Dispatch("hide", type);
+            s_Listeners.Invoke("hide", new BaseEvent { EventType = "hide", EventObj = type });
         }
 
         public static bool IsHide(string type)
