@@ -81,11 +81,13 @@ public static class TestGame
 	}
 
 	/// <summary>
-	/// Runs frames until the condition holds, and a few more so that replies to it settle.
+	/// Runs frames until the condition holds (at most ten seconds), and a few more so that
+	/// replies to it settle.
 	/// </summary>
-	public static void Until(Func<bool> done, int maxFrames = 400)
+	public static void Until(Func<bool> done)
 	{
-		for (int i = 0; i < maxFrames && !done(); i++)
+		System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < 10000)
 			Frames(1);
 		if (!done())
 			throw new TimeoutException("condition not met");
