@@ -114,6 +114,7 @@ public class GameModel:SingletonBase<GameModel>
 	private void ResponseErrorNotify(object obj)
 	{	
 		var response = obj as ClientProto.SCErrorNotify_0x0001;
+		LoadingManager.Hide();
 		if(response!=null)
 		{
 			//错误提示为171起始数值

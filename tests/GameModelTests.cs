@@ -70,6 +70,16 @@ public class GameModelTests
 	}
 
 	[Fact]
+	public void RefusedRequestLeavesNoLoadingView()
+	{
+		TestGame.Start();
+		GameModel.Ins.RequestShopping(9999);
+		Assert.True(TestGame.LoadingShown());
+		TestGame.Until(() => GameObject.Find(TestGame.Ui("PopItem(Clone)")) != null);
+		Assert.False(TestGame.LoadingShown());
+	}
+
+	[Fact]
 	public void PixelUtilSavesAndLoadsProfilesAndPixels()
 	{
 		TestGame.Start();

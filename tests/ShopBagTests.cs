@@ -39,7 +39,7 @@ public class ShopBagTests
 	{
 		OpenShop();
 		// Goods in PosID order: the first is 1002.
-		Assert.Equal("蘑菇汤", Text(Page + "Item_0/Item_1/Name"));
+		Assert.Equal("串烤海琴花", Text(Page + "Item_0/Item_1/Name"));
 		TestGame.Click(Page + "Item_0/Item_1");
 		Assert.Equal(ItemConfig.GetDef(1002).Desc, Text(Shop + "Description/Desc"));
 		Assert.Null(GameObject.Find(Shop + "Confirm"));
@@ -106,7 +106,7 @@ public class ShopBagTests
 		GameModel.Ins.bagData.SetItemCount(1001, 0);
 		GameModel.Ins.DispatchEvent("notifyAllItemsInfo");
 		Assert.Equal(2, food.childCount);
-		Assert.Equal("蘑菇汤", food.GetChild(0).Find("Name").GetComponent<Text>().text);
+		Assert.Equal("串烤海琴花", food.GetChild(0).Find("Name").GetComponent<Text>().text);
 		Assert.False(food.GetChild(1).gameObject.activeSelf);
 	}
 

@@ -4,6 +4,7 @@ using commonproto;
 using LibraEx.UnityComponents;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class WorldTests
@@ -55,6 +56,20 @@ public class WorldTests
 		Assert.False(TestGame.Shown(Reward + "RightArrowBtn"));
 		TestGame.Click(Reward + "CloseBtn");
 		Assert.Null(GameObject.Find(Reward));
+	}
+
+	[Fact]
+	public void BagBadgeFollowsTheUnseenItemCount()
+	{
+		const string badge = "UIStage/Canvas(Clone)/MainPanel(Clone)/BagBtn/Prompt";
+		TestGame.Start();
+		Assert.False(TestGame.Shown(badge));
+		TestGame.Click("Town/TownImage/Bean");
+		TestGame.Until(() => GameObject.Find(Reward) != null);
+		Assert.True(TestGame.Shown(badge));
+		Assert.Equal("2", TestGame.Find(badge + "/NumTxt").GetComponent<Text>().text);
+		TestGame.Click(TestGame.Ui("MainPanel(Clone)/BagBtn"));
+		Assert.False(TestGame.Shown(badge));
 	}
 
 	[Fact]

@@ -14,7 +14,7 @@ public abstract class UIBehaviour : MonoBehaviour
 	public virtual bool IsActive() => isActiveAndEnabled;
 }
 
-// Always there, without a GameObject; pointerOverUI is set by the Player.
+// Always there, without a GameObject.
 public class EventSystem : UIBehaviour
 {
 	public static EventSystem current { get; } = new EventSystem();
