@@ -34,12 +34,9 @@ public sealed class Camera : Behaviour
 	public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), Vector3.forward);
 }
 
-public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
 [RequireComponent(typeof(RectTransform))]
 public sealed class Canvas : Behaviour
 {
-	public RenderMode renderMode;
 	public Camera worldCamera;
 }
 
@@ -120,14 +117,12 @@ public static class Physics
 
 public sealed class Material : Object
 {
-	private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 	private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
-	public void SetFloat(string name, float value) => m_Floats[name] = value;
-	public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0;
+	// Nothing draws, so shader values are not kept.
+	public void SetFloat(string name, float value) { }
 	public void SetTexture(string name, Texture value) => m_Textures[name] = value;
 	public Texture GetTexture(string name) => m_Textures.TryGetValue(name, out Texture v) ? v : null;
-	public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 }
 
 // Each renderer has its own material (not copied by Instantiate).
@@ -143,10 +138,7 @@ public class MeshRenderer : Renderer { }
 // Records parameters only.
 public sealed class Animator : Behaviour
 {
-	private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-
-	public void SetBool(string name, bool value) => m_Bools[name] = value;
-	public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
+	public void SetBool(string name, bool value) { }
 }
 
 public sealed class AnimationClip : Object
@@ -160,9 +152,6 @@ public sealed class Animation : Behaviour
 	public string[] clipNames = new string[0];
 	public float clipLength = 1f;
 	private string m_Playing;
-	private double m_End;
-
-	public bool isPlaying => m_Playing != null && Time.s_Time < m_End;
 
 	public AnimationClip GetClip(string name) => Array.IndexOf(clipNames, name) >= 0 ? new AnimationClip { name = name, length = clipLength } : null;
 
@@ -175,7 +164,6 @@ public sealed class Animation : Behaviour
 		}
 		Debug.Log("[anim] Play " + animation);
 		m_Playing = animation;
-		m_End = Time.s_Time + clipLength;
 		return true;
 	}
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the frame loop (EngineLoop, driven by the Player), Time and coroutines.
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine;
@@ -30,13 +29,10 @@ public sealed class Coroutine : YieldInstruction
 public static class Time
 {
 	internal static double s_Time;
-	private static readonly Stopwatch s_Watch = Stopwatch.StartNew();
 
 	public static float time => (float)s_Time;
 	public static float deltaTime { get; internal set; }
-	public static float unscaledDeltaTime => deltaTime;
 	public static int frameCount { get; internal set; }
-	public static float realtimeSinceStartup => (float)s_Watch.Elapsed.TotalSeconds;
 }
 
 public static class EngineLoop

@@ -99,7 +99,6 @@ public struct Color
 
 	public static Color white => new Color(1, 1, 1, 1);
 	public static Color black => new Color(0, 0, 0, 1);
-	public static Color clear => new Color(0, 0, 0, 0);
 
 	public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 	public static bool operator !=(Color x, Color y) => !(x == y);
@@ -128,9 +127,6 @@ public static class Mathf
 	public static int Max(int a, int b) => a > b ? a : b;
 	public static float Abs(float v) => Math.Abs(v);
 	public static int Abs(int v) => Math.Abs(v);
-	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-	public static int RoundToInt(float v) => (int)Math.Round(v, MidpointRounding.ToEven);
-	public static int FloorToInt(float v) => (int)Math.Floor(v);
 }
 
 // Seeded, so runs repeat; Random.InitState reseeds.

@@ -44,7 +44,6 @@ public class Object
 		if (obj != null && !Engine.s_Pending.Contains(obj))
 			Engine.s_Pending.Add(obj);
 	}
-	public static void DestroyImmediate(Object obj) => Engine.Kill(obj);
 
 	public static void DontDestroyOnLoad(Object target)
 	{

@@ -104,17 +104,12 @@ public static class PlayerPrefs
 	private static string Get(string key, char type) => Data.TryGetValue(key, out string v) && v[0] == type ? v.Substring(2) : null;
 	public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string v ? int.Parse(v) : defaultValue;
 	public static void SetInt(string key, int value) => Data[key] = "i:" + value;
-	public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-	public static void SetString(string key, string value) => Data[key] = "s:" + value;
-	public static bool HasKey(string key) => Data.ContainsKey(key);
-	public static void DeleteAll() => Data.Clear();
 	public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
 }
 
 public static class Debug
 {
 	public static void Log(object message) => Console.WriteLine(message == null ? "Null" : message.ToString());
-	public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 	public static void LogWarning(object message) => Console.WriteLine("[warn] " + message);
 	public static void LogError(object message) => Console.WriteLine("[error] " + message);
 	public static void LogException(Exception exception) => LogError(exception);

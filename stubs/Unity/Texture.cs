@@ -39,8 +39,6 @@ public class Texture2D : Texture
 		if (x >= 0 && y >= 0 && x < m_W && y < m_H)
 			m_Pixels[y * m_W + x] = color;
 	}
-	public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-	public void SetPixels(Color[] colors) => Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
 	public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
 	public byte[] EncodeToPNG()

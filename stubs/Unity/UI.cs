@@ -9,7 +9,6 @@ namespace UnityEngine.UI;
 public abstract class Graphic : UIBehaviour
 {
 	public Color color = Color.white;
-	public bool raycastTarget = true;
 
 	public RectTransform rectTransform => transform as RectTransform;
 }
@@ -65,9 +64,7 @@ public class Button : Selectable, IPointerClickHandler
 public class ScrollRect : UIBehaviour
 {
 	public RectTransform content, viewport;
-	public bool horizontal = true, vertical = true;
-	public float horizontalNormalizedPosition;
-	public Vector2 velocity;
+	public bool vertical = true;
 }
 
 [RequireComponent(typeof(RectTransform))]
