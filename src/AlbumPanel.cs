@@ -91,13 +91,17 @@ public class AlbumPanel : AppModule
 	private void UpdatePage()
 	{
 		// Polled each frame, because the snap component reports page changes only through its
-		// Index and pageCount. The turn sound plays only when one of them changes.
+		// Index and pageCount. The turn sound plays only when the index moves from a shown page.
 		if (_pageIndex != _snap.Index || _pageCount != _snap.pageCount)
 		{
+			bool turned = _pageIndex >= 0 && _pageIndex != _snap.Index;
 			_pageIndex = _snap.Index;
 			_pageCount = _snap.pageCount;
 			FinalizePage();
-			GameSoundManager.Ins.PlaySound(208);
+			if (turned)
+			{
+				GameSoundManager.Ins.PlaySound(208);
+			}
 		}
 	}
 

@@ -86,13 +86,17 @@ public class RewardPanel : AppModule
     private void UpdatePage()
     {
         // The snap is polled every frame. Both fields start at -1, so the first frame after
-        // showing always refreshes the arrows and also plays the page sound.
+        // showing always refreshes the arrows; the page sound plays only on a page turn.
         if (_pageIndex != _snap.Index || _pageCount != _snap.pageCount)
         {
+            bool turned = _pageIndex >= 0 && _pageIndex != _snap.Index;
             _pageIndex = _snap.Index;
             _pageCount = _snap.pageCount;
             FinalizePage();
-            GameSoundManager.Ins.PlaySound(208, "0", null);
+            if (turned)
+            {
+                GameSoundManager.Ins.PlaySound(208, "0", null);
+            }
         }
     }
 
