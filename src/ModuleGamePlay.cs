@@ -190,8 +190,8 @@ public partial class ModuleGamePlay : LIBStackModule
 		m_Admin.AddComponent<ComponentConfig> (rootEntity);
 
         //宽高，基础数据，地区数据
-		ComponentPainter componentMK01 = m_Admin.AddComponent<ComponentPainter> (rootEntity);
-		componentMK01.SetData (gridWidth, gridHeight, m_PixelBaseData.datas, m_PixelLocalData.datas);
+		ComponentPainter componentPainter = m_Admin.AddComponent<ComponentPainter> (rootEntity);
+		componentPainter.SetData (gridWidth, gridHeight, m_PixelBaseData.datas, m_PixelLocalData.datas);
 
         //颜色列表
         ComponentColors componentColors = m_Admin.AddComponent<ComponentColors>(rootEntity);

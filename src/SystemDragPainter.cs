@@ -24,12 +24,12 @@ public class SystemDragPainter : LIBSystem
 			
 			// Each value is the distance to the nearest edge as a fraction of that screen side,
 			// from 0 at the edge to 0.5 at the centre.
-			var distToBorder = Mathf.Min(mouseX / Screen.width, (Screen.width - mouseX) / Screen.width);
-			var distToBorder2 = Mathf.Min(mouseY / Screen.height, (Screen.height - mouseY) / Screen.height);
+			var distToBorderX = Mathf.Min(mouseX / Screen.width, (Screen.width - mouseX) / Screen.width);
+			var distToBorderY = Mathf.Min(mouseY / Screen.height, (Screen.height - mouseY) / Screen.height);
 
 			// While sliding near an edge, the view pans steadily toward the centre at a fixed
 			// 0.002 per frame, whatever the frame time.
-			if (distToBorder < 0.25f || distToBorder2 < 0.35f)
+			if (distToBorderX < 0.25f || distToBorderY < 0.35f)
 			{
 				Vector2 finalMoveVect2 = new Vector2(Screen.width * 0.5f - mouseX,Screen.height * 0.5f - mouseY).normalized * 0.002f;
 				m_EventPainterDraged.dragedX = finalMoveVect2.x;

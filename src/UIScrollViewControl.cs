@@ -51,10 +51,10 @@ public class UIScrollViewControl<I,D> where I : UIScrollItem<D>, new() where D :
 
     private I CreateItem() {
         GameObject obj = CloneObject(_templeteItem.gameObject);
-        I iii = new I();
+        I item = new I();
         // The ScrollRect transform itself serves as the pool parent for collected entries.
-        iii.Init(obj, _scrollRect.transform, _contentTrans);
-        return iii;
+        item.Init(obj, _scrollRect.transform, _contentTrans);
+        return item;
     }
 
     /// <summary>
