@@ -60,14 +60,14 @@ public class GameOverPanel : AppModule
 
     private void OnTapShare()
     {
-        StartCoroutine(TackScreeShot());
+        StartCoroutine(TakeScreenShot());
     }
 
     /// <summary>
     /// Buttons and effect are hidden before the capture so they do not appear in the shared image,
     /// and are restored after the share coroutine ends.
     /// </summary>
-    IEnumerator TackScreeShot()
+    IEnumerator TakeScreenShot()
     {
         m_btnGroup.SetActive(false);
 		TransUtils.SetActiveByScale (m_Effect.transform, false, 1);

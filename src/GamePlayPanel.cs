@@ -5,7 +5,7 @@ using LibraEx.UnityComponents;
 
 public class GamePlayPanel : AppModule
 {
-	public System.Action onTapEcs;
+	public System.Action onTapReturn;
 	public System.Action onTapCheat;
 
 	/// <summary>
@@ -88,7 +88,7 @@ public class GamePlayPanel : AppModule
 
         Button btnReturn = transform.Find("Btn_Return").GetComponent<Button>();
         btnReturn.onClick.AddListener(() => {
-            onTapEcs();
+            onTapReturn();
         }); //返回按钮
 
         Button btnCheat = transform.Find("Btn_Cheat").GetComponent<Button>();

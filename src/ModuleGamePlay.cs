@@ -287,7 +287,7 @@ public partial class ModuleGamePlay : LIBStackModule
                 _OnGameOver(null);
             };
 
-            m_GamePlayPanel.onTapEcs = () =>
+            m_GamePlayPanel.onTapReturn = () =>
             { //当退出按钮被点击时
                 ModuleManager.Close(this);
             };

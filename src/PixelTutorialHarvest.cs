@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 public class PixelTutorialHarvest : PixelTutorialBase
 {
     // 点击摩尔豆
-    private static PixelTutorialCommand.GetWidgetObject _getHomeBtn { get { return () => GameObject.Find("Town/TownImage/Bean"); } }
+    private static PixelTutorialCommand.GetWidgetObject _getBean { get { return () => GameObject.Find("Town/TownImage/Bean"); } }
 
     /// <summary>
     /// 构造函数
@@ -35,7 +35,7 @@ public class PixelTutorialHarvest : PixelTutorialBase
         commandList.Add(new PixelTutorialCommand(PixelTutorialCommand.CommmandType.SetScreenSlide, true, false));
         commandList.Add(new PixelTutorialCommand(PixelTutorialCommand.CommmandType.WaitForScreenSlide, -305f, false));
         commandList.Add(new PixelTutorialCommand(PixelTutorialCommand.CommmandType.DestroyUI, "TutorialRightSlide"));
-        commandList.Add(new PixelTutorialCommand(PixelTutorialCommand.CommmandType.Click, true, true, _getHomeBtn));
+        commandList.Add(new PixelTutorialCommand(PixelTutorialCommand.CommmandType.Click, true, true, _getBean));
         // The guide waits for the reward panel so that the GoHome guide, which closes that panel
         // if it is open, finds it.
         commandList.Add(new PixelTutorialCommand(PixelTutorialCommand.CommmandType.WaitForUI, "RewardPanel"));

@@ -9,22 +9,22 @@ using UnityEngine.UI;
 public class PixelTutorialShopping : PixelTutorialBase
 {
     //商店界面的路径
-    public static string SuitcasePanelPath = "UIStage/Canvas(Clone)/ShopPanel(Clone)/ShopBg/";
+    public static string ShopPanelPath = "UIStage/Canvas(Clone)/ShopPanel(Clone)/ShopBg/";
 
     // 点击商店标签
     private static PixelTutorialCommand.GetWidgetObject _getShopTab { get { return () => GameObject.Find("UIStage/Canvas(Clone)/MainPanel(Clone)/ShopBtn"); } }
 
     // 点击食物标签
-    private static PixelTutorialCommand.GetWidgetObject _getFoodTab { get { return () => GameObject.Find(SuitcasePanelPath + "Scroll View/Viewport/Content/Item_0/Item_1"); } }
+    private static PixelTutorialCommand.GetWidgetObject _getFoodTab { get { return () => GameObject.Find(ShopPanelPath + "Scroll View/Viewport/Content/Item_0/Item_1"); } }
 
     // 点击购买的食物
-    private static PixelTutorialCommand.GetWidgetObject _getShoppingFood { get { return () => GameObject.Find(SuitcasePanelPath + "Scroll View/Viewport/Content/Item_0/Item_1"); } }
+    private static PixelTutorialCommand.GetWidgetObject _getShoppingFood { get { return () => GameObject.Find(ShopPanelPath + "Scroll View/Viewport/Content/Item_0/Item_1"); } }
 
     // 点击购买的确认按钮
-    private static PixelTutorialCommand.GetWidgetObject _getConfirmBtn { get { return () => GameObject.Find(SuitcasePanelPath + "Confirm/ConfirmBg/Agree"); } }
+    private static PixelTutorialCommand.GetWidgetObject _getConfirmBtn { get { return () => GameObject.Find(ShopPanelPath + "Confirm/ConfirmBg/Agree"); } }
 
     // 点击空白处
-    private static PixelTutorialCommand.GetWidgetObject _getClose { get { return () => GameObject.Find(SuitcasePanelPath + "Prompt"); } }
+    private static PixelTutorialCommand.GetWidgetObject _getClose { get { return () => GameObject.Find(ShopPanelPath + "Prompt"); } }
 
 
     /// <summary>
