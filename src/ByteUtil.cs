@@ -28,7 +28,7 @@ public static class ByteUtil {
         }
         else
         {
-            setValue = (uint)(value & ~(1u << index));
+            setValue = value & ~(1u << index);
         }
         return setValue;
     }
@@ -39,7 +39,7 @@ public static class ByteUtil {
     public static bool[] ToBitArray(uint value, int length) {
         bool[] arr = new bool[length];
         for (int i = 0; i < length; i++) {
-            arr[i] = (((value >> 0) & 1) == 1) ? true : false;
+            arr[i] = (value & 1) == 1;
             value = value >> 1;
         }
         return arr;
@@ -51,13 +51,12 @@ public static class ByteUtil {
     /// </summary>
     public static int ReadSignedInt(byte[] bytes, ref int startIndex)
     {
-        // BitConverter.GetBytes(32) gives the 4-byte size of an int, not 32 bytes.
-        byte[] retBytes = new byte[BitConverter.GetBytes(32).Length];
-        for (int i = 0; i < BitConverter.GetBytes(32).Length; i++)
+        byte[] retBytes = new byte[INT_LEN];
+        for (int i = 0; i < INT_LEN; i++)
         {
             retBytes[i] = bytes[startIndex + i];
         }
-        startIndex += BitConverter.GetBytes(32).Length;
+        startIndex += INT_LEN;
 
         return BitConverter.ToInt32(retBytes, 0);
     }
@@ -65,14 +64,14 @@ public static class ByteUtil {
     public static byte ReadUnsignedByte(byte[] bytes, ref int startIndex)
     {
         byte retBytes = bytes[startIndex];
-        startIndex += 1;
-        return Convert.ToByte(retBytes);
+        startIndex += BYTE_LEN;
+        return retBytes;
     }
 
     public static bool ReadBoolean(byte[] bytes, ref int startIndex)
     {
         byte retBytes = bytes[startIndex];
-        startIndex += 1;
+        startIndex += BYTE_LEN;
         return Convert.ToBoolean(retBytes);
     }
 
@@ -92,11 +91,11 @@ public static class ByteUtil {
     }
 
     public static uint ReadUnsignedInt(byte[] bytes, ref int startIndex) {
-        byte[] retBytes = new byte[BitConverter.GetBytes(32).Length];
-        for (int i = 0; i < BitConverter.GetBytes(32).Length; i++) {
+        byte[] retBytes = new byte[UINT_LEN];
+        for (int i = 0; i < UINT_LEN; i++) {
             retBytes[i] = bytes[startIndex + i];
         }
-        startIndex += BitConverter.GetBytes(32).Length;
+        startIndex += UINT_LEN;
         return BitConverter.ToUInt32(retBytes, 0);
     }
 
@@ -113,12 +112,12 @@ public static class ByteUtil {
 
     public static float ReadFloat(byte[] bytes, ref int startIndex)
     {
-        byte[] retBytes = new byte[BitConverter.GetBytes(32).Length];
-        for (int i = 0; i < BitConverter.GetBytes(32).Length; i++)
+        byte[] retBytes = new byte[FLOAT_LEN];
+        for (int i = 0; i < FLOAT_LEN; i++)
         {
             retBytes[i] = bytes[startIndex+i];
         }
-        startIndex += BitConverter.GetBytes(32).Length;
+        startIndex += FLOAT_LEN;
 
         return BitConverter.ToSingle(retBytes,0);
         

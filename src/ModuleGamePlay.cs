@@ -175,7 +175,7 @@ public partial class ModuleGamePlay : LIBStackModule
 	{
 		m_Admin = new LIBECSAdmin ();
 		// All systems run against the single root entity built below.
-		m_Admin.Init((short)10, (short)10,
+		m_Admin.Init(10, 10,
                                new SystemMKInput(),  //自定义的处理输入事件的system
                                new SystemUpdateBrush(),//生成绘制事件的System 
                                new SystemUpdateViewSize(),//更新视图大小的System

@@ -41,9 +41,7 @@ public class Painter : MonoBehaviour
 
 	public void MoveCamera(float deltaX, float deltaY)
 	{
-		var camera = m_PainterCamera;
-		var moveV2 = new Vector3(deltaX, deltaY, 0);
-		camera.transform.localPosition += moveV2;
+		m_PainterCamera.transform.localPosition += new Vector3(deltaX, deltaY, 0);
 	}
 	
 	public void SetBG(Texture2D tex)

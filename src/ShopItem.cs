@@ -57,7 +57,7 @@ public class ShopItem
         _name.text = _itemData.name;
         _money.text = _itemData.def.Cost.ToString();
         // Any nonzero state shows the sold-out label; MallData uses -1.
-        _soldOut.gameObject.SetActive(_itemData.state == 0 ? false : true);
+        _soldOut.gameObject.SetActive(_itemData.state != 0);
         PNGs.SetImage(_food, _itemData.icon);
     }
 

@@ -147,7 +147,7 @@ public class SuitcasePanel : AppModule
             _foodImg[1].SetImage(_suitcaseData.Food.def.Icon);
         }
         // Both prop slots read PropsDic, so left and right show or hide this image together.
-        _foodImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.FoodDic.Count == 0 ? false : true);
+        _foodImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.FoodDic.Count != 0);
 
         if (_suitcaseData.Blessing == null)
         {
@@ -158,7 +158,7 @@ public class SuitcasePanel : AppModule
             _blessingImg[1].transform.SetActiveByScale(true);
             _blessingImg[1].SetImage(_suitcaseData.Blessing.def.Icon);
         }
-        _blessingImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.BlessingDic.Count == 0 ? false : true);
+        _blessingImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.BlessingDic.Count != 0);
 
         if (_suitcaseData.LeftProp == null)
         {
@@ -169,7 +169,7 @@ public class SuitcasePanel : AppModule
             _leftPropImg[1].transform.SetActiveByScale(true);
             _leftPropImg[1].SetImage(_suitcaseData.LeftProp.def.Icon);
         }
-        _leftPropImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.PropsDic.Count == 0 ? false : true);
+        _leftPropImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.PropsDic.Count != 0);
 
         if (_suitcaseData.RightProp == null)
         {
@@ -180,7 +180,7 @@ public class SuitcasePanel : AppModule
             _rightPropImg[1].transform.SetActiveByScale(true);
             _rightPropImg[1].SetImage(_suitcaseData.RightProp.def.Icon);
         }
-        _rightPropImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.PropsDic.Count == 0 ? false : true);
+        _rightPropImg[0].transform.SetActiveByScale(GameModel.Ins.bagData.PropsDic.Count != 0);
     }
 
     /// <summary>
